@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace SolleRen
+{
+    public partial class App : Application
+    {
+    }
+}
