@@ -105,7 +105,7 @@ namespace SolleRen
             aContextMenu = new System.Windows.Forms.ContextMenu();
 
             aContextMenu.MenuItems.Add("Exit", new EventHandler(Exit_Child));
-            aContextMenu.MenuItems.Add("Aout", new EventHandler(About_Child));
+            aContextMenu.MenuItems.Add("About", new EventHandler(About_Child));
 
 
             ni.ContextMenu = aContextMenu;
