@@ -180,9 +180,8 @@ namespace SolleRen
                         else
                         {
                             this.LBL_CLOCK.FontSize = 24;
-                            // The clock offset is added to the current margin, while the date
-                            // offset uses the saved one.
-                            Thickness th = LBL_CLOCK.Margin;
+                            // Both offsets use the saved margins.
+                            Thickness th = ticTocThick;
                             LBL_CLOCK.Margin = new Thickness(th.Left,th.Top+25,th.Right,th.Bottom);
                             
                             this.LBL_DAY.FontSize = 14;
@@ -225,6 +224,7 @@ namespace SolleRen
                 ARevents[2] = new ManualResetEvent(false);
                 ARevents[3] = new ManualResetEvent(false);
                 thrd = new Thread(new ThreadStart(thrdFunc));
+                thrd.IsBackground = true;
                 thrd.Start();
             }
             catch { }
@@ -243,6 +243,8 @@ namespace SolleRen
                 // event before it is aborted.
                 thrd.Join(1100);
                 thrd.Abort();
+                foreach (ManualResetEvent ev in ARevents)
+                    ev.Dispose();
             }
             catch { }
         }
