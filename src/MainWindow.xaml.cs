@@ -22,7 +22,7 @@ namespace SolleRen
         /// </summary>
         private const UInt32 SWP_NOSIZE = 0x0001;
         private const UInt32 SWP_NOMOVE = 0x0002;
-        private static readonly IntPtr HWND_TOPMOST_ = new IntPtr(-1);
+        private static readonly IntPtr HWND_TOPMOST = new IntPtr(-1);
 
         private static readonly string AppName = System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
         private static Mutex mutex = new Mutex(false, AppName);
@@ -36,7 +36,7 @@ namespace SolleRen
         static void AlwaysOnTop(Window aWindow)
         {
             IntPtr hWnd = new WindowInteropHelper(aWindow).Handle;
-            SetWindowPos(hWnd, HWND_TOPMOST_, 0, 0, 0, 0, SWP_NOSIZE | SWP_NOMOVE);
+            SetWindowPos(hWnd, HWND_TOPMOST, 0, 0, 0, 0, SWP_NOSIZE | SWP_NOMOVE);
         }
         private Dictionary<string, string> hash = new Dictionary<string, string>();
         private bool bMilitaryTime = true;
@@ -226,7 +226,7 @@ namespace SolleRen
                     nC.R = cd.Color.R;
                     SolidColorBrush newColor = new SolidColorBrush(nC);
                     WPFClock.CtrlColor = newColor;
-                    this.ELLIPSE_2.Stroke = newColor;
+                    this.FaceRing.Stroke = newColor;
                 }
             }
             catch
@@ -248,7 +248,7 @@ namespace SolleRen
             }
         }
 
-        private void Militry_Click(object sender, RoutedEventArgs e)
+        private void Military_Click(object sender, RoutedEventArgs e)
         {
             WPFClock.TwentyFourHour=true;
             this.Military.IsChecked = true;
@@ -266,7 +266,7 @@ namespace SolleRen
         /// DragMove requires the left button to be down, which holds here because this handles
         /// MouseLeftButtonDown.
         /// </summary>
-        private void ELLIPSE_2_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        private void Face_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             this.DragMove();
         }
