@@ -122,7 +122,7 @@ namespace SolleRen
             try
             {
                 if (myAbout == null)
-                    myAbout = (new XWindowAboutDemo());
+                    myAbout = new XWindowAboutDemo();
                 if (myAbout.IsVisible == false)
                 {
                     if (myAbout != null)
@@ -134,10 +134,8 @@ namespace SolleRen
                     myAbout.Show();
                 }
             }
-            catch (Exception ex)
-            {
-                string s = ex.Message.ToString();
-            }
+            catch
+            { }
         }
         private void Exit_Child(object sender, System.EventArgs e)
         {
@@ -216,8 +214,7 @@ namespace SolleRen
                 cd.ShowHelp = true;
                 if (cd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    System.Windows.Media.Color nC;
-                    nC = new System.Windows.Media.Color();
+                    System.Windows.Media.Color nC = new System.Windows.Media.Color();
                     // Copies the channels one by one from System.Drawing.Color to the WPF Color
                     // type, including alpha.
                     nC.A = cd.Color.A;
