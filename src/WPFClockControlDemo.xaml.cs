@@ -15,15 +15,15 @@ namespace SolleRen
         /// Dispatcher.Invoke.
         /// </summary>
         public delegate void updateTIMElbl();
-        private Label clokLabel;
+        private Label clockLabel;
         public WPFClockControlDemo.updateTIMElbl timeDel;
         /// <summary>
         /// This lock is static, so every instance shares it. It guards the display flags that the
         /// worker copies at each tick.
         /// </summary>
-        private static readonly object clokObj = new object();
+        private static readonly object clockLock = new object();
         private string timeString = "0";
-        private Thickness ticTocThick;
+        private Thickness clockMargin;
 
 
         public delegate void updateDAYlbl();
@@ -35,7 +35,7 @@ namespace SolleRen
         public delegate void updateDATElbl();
         public WPFClockControlDemo.updateDATElbl dateDel;
         private string dateString = "0";
-        private Thickness dateTicTocThick;
+        private Thickness dateMargin;
         private Label dateLabel;
 
         private bool showseconds = false;
@@ -49,7 +49,7 @@ namespace SolleRen
         /// Index 0 is the tick, 1 is exit, 2 is resume and 3 does nothing. WaitAny returns the
         /// lowest signalled index, so the order matters.
         /// </summary>
-        private ManualResetEvent[] ARevents = new ManualResetEvent[4];
+        private ManualResetEvent[] workerEvents = new ManualResetEvent[4];
         /// <summary>
         /// The delegates and label references must exist before Start, because the worker invokes
         /// them on its first tick.
@@ -58,15 +58,15 @@ namespace SolleRen
         { 
             this.InitializeComponent();
             this.timeDel = new WPFClockControlDemo.updateTIMElbl(this.UpdateTIMElbl);
-            this.clokLabel = this.LBL_CLOCK;
+            this.clockLabel = this.LBL_CLOCK;
             this.dayDel = new WPFClockControlDemo.updateDAYlbl(this.UpdateDAYlbl);
             this.dayLabel = this.LBL_DAY;
             this.dateDel = new WPFClockControlDemo.updateDATElbl(this.UpdateDATElbl);
             this.dateLabel = this.LBL_DATE;
             // The XAML margins are saved once here, so that zooming back in restores them exactly
             // (clock top 30, date top 105).
-            this.ticTocThick = this.LBL_CLOCK.Margin;
-            this.dateTicTocThick= LBL_DATE.Margin;
+            this.clockMargin = this.LBL_CLOCK.Margin;
+            this.dateMargin= LBL_DATE.Margin;
             UpdateLine(showZoom);
            
         }
@@ -130,7 +130,7 @@ namespace SolleRen
             }
             set
             {
-                lock (clokObj)
+                lock (clockLock)
                 {
                     this.showseconds = value;
                 }
@@ -146,7 +146,7 @@ namespace SolleRen
             }
             set
             {
-                lock (clokObj)
+                lock (clockLock)
                 {
                     this.bTwentyFour = value;
                 }
@@ -164,7 +164,7 @@ namespace SolleRen
             {
                 try
                 {
-                    lock (clokObj)
+                    lock (clockLock)
                     {
                         showZoom = value;
                         UpdateLine(showZoom);
@@ -173,20 +173,20 @@ namespace SolleRen
                             this.LBL_CLOCK.FontSize = 48;
                             this.LBL_DAY.FontSize = 22;
                             this.LBL_DATE.FontSize = 14;
-                            LBL_CLOCK.Margin = ticTocThick;
-                            LBL_DATE.Margin = dateTicTocThick;
+                            LBL_CLOCK.Margin = clockMargin;
+                            LBL_DATE.Margin = dateMargin;
                             
                         }
                         else
                         {
                             this.LBL_CLOCK.FontSize = 24;
                             // Both offsets use the saved margins.
-                            Thickness th = ticTocThick;
+                            Thickness th = clockMargin;
                             LBL_CLOCK.Margin = new Thickness(th.Left,th.Top+25,th.Right,th.Bottom);
                             
                             this.LBL_DAY.FontSize = 14;
                             this.LBL_DATE.FontSize = 10;
-                            LBL_DATE.Margin = new Thickness(dateTicTocThick.Left, dateTicTocThick.Top - 10, dateTicTocThick.Right, dateTicTocThick.Bottom);
+                            LBL_DATE.Margin = new Thickness(dateMargin.Left, dateMargin.Top - 10, dateMargin.Right, dateMargin.Bottom);
 
                         }
                     }
@@ -197,7 +197,7 @@ namespace SolleRen
 
         private void UpdateTIMElbl()
         {
-            this.clokLabel.Content = this.timeString;
+            this.clockLabel.Content = this.timeString;
         }
 
         private void UpdateDAYlbl()
@@ -218,11 +218,11 @@ namespace SolleRen
         {
             try
             {
-                ARevents = new ManualResetEvent[4];
-                ARevents[0] = new ManualResetEvent(true);
-                ARevents[1] = new ManualResetEvent(false);
-                ARevents[2] = new ManualResetEvent(false);
-                ARevents[3] = new ManualResetEvent(false);
+                workerEvents = new ManualResetEvent[4];
+                workerEvents[0] = new ManualResetEvent(true);
+                workerEvents[1] = new ManualResetEvent(false);
+                workerEvents[2] = new ManualResetEvent(false);
+                workerEvents[3] = new ManualResetEvent(false);
                 thrd = new Thread(new ThreadStart(thrdFunc));
                 thrd.IsBackground = true;
                 thrd.Start();
@@ -237,13 +237,13 @@ namespace SolleRen
         {
             try
             {
-                ARevents[0].Reset();
-                ARevents[1].Set();
+                workerEvents[0].Reset();
+                workerEvents[1].Set();
                 // Waits a little longer than the one-second sleep, so the loop can reach the exit
                 // event before it is aborted.
                 thrd.Join(1100);
                 thrd.Abort();
-                foreach (ManualResetEvent ev in ARevents)
+                foreach (ManualResetEvent ev in workerEvents)
                     ev.Dispose();
             }
             catch { }
@@ -258,7 +258,7 @@ namespace SolleRen
             {
                 try
                 {
-                    int whichEvent = ManualResetEvent.WaitAny(ARevents);
+                    int whichEvent = ManualResetEvent.WaitAny(workerEvents);
                     switch (whichEvent)
                     {
                         //WaitOneEvent
@@ -267,7 +267,7 @@ namespace SolleRen
                             bool bFour = true;
                             // The flags are copied under the lock so that one tick formats with a
                             // consistent pair.
-                            lock (clokObj)
+                            lock (clockLock)
                             {
                                 bSec = showseconds;
                                 bFour = bTwentyFour;
@@ -317,8 +317,8 @@ namespace SolleRen
                         case 2:
                             // Clears resume and restarts the tick, which WaitAny will then return
                             // on each pass.
-                            this.ARevents[2].Reset();
-                            this.ARevents[0].Set();
+                            this.workerEvents[2].Reset();
+                            this.workerEvents[0].Set();
                             break;
                         case 3:
                             {
