@@ -16,7 +16,7 @@ namespace SolleRen
         /// </summary>
         public delegate void updateTIMElbl();
         private Label clockLabel;
-        public WPFClockControlDemo.updateTIMElbl timeDel;
+        public updateTIMElbl timeDel;
         /// <summary>
         /// This lock is static, so every instance shares it. It guards the display flags that the
         /// worker copies at each tick.
@@ -27,13 +27,13 @@ namespace SolleRen
 
 
         public delegate void updateDAYlbl();
-        public WPFClockControlDemo.updateDAYlbl dayDel;
+        public updateDAYlbl dayDel;
         private string dayString = string.Empty;
         private Label dayLabel;
 
 
         public delegate void updateDATElbl();
-        public WPFClockControlDemo.updateDATElbl dateDel;
+        public updateDATElbl dateDel;
         private string dateString = "0";
         private Thickness dateMargin;
         private Label dateLabel;
@@ -57,11 +57,11 @@ namespace SolleRen
         public WPFClockControlDemo()
         { 
             this.InitializeComponent();
-            this.timeDel = new WPFClockControlDemo.updateTIMElbl(this.UpdateTIMElbl);
+            this.timeDel = new updateTIMElbl(this.UpdateTIMElbl);
             this.clockLabel = this.LBL_CLOCK;
-            this.dayDel = new WPFClockControlDemo.updateDAYlbl(this.UpdateDAYlbl);
+            this.dayDel = new updateDAYlbl(this.UpdateDAYlbl);
             this.dayLabel = this.LBL_DAY;
-            this.dateDel = new WPFClockControlDemo.updateDATElbl(this.UpdateDATElbl);
+            this.dateDel = new updateDATElbl(this.UpdateDATElbl);
             this.dateLabel = this.LBL_DATE;
             // The XAML margins are saved once here, so that zooming back in restores them exactly
             // (clock top 30, date top 105).
@@ -83,10 +83,9 @@ namespace SolleRen
             }
             set
             {
-                System.Windows.Media.SolidColorBrush color = value;
-                this.LBL_DAY.Foreground = color;
-                this.LBL_DATE.Foreground = color;
-                this.LBL_CLOCK.Foreground = color;
+                this.LBL_DAY.Foreground = value;
+                this.LBL_DATE.Foreground = value;
+                this.LBL_CLOCK.Foreground = value;
                 // The labels are recoloured first because UpdateLine copies its stroke from the
                 // clock label.
                 UpdateLine(showZoom);
@@ -181,8 +180,7 @@ namespace SolleRen
                         {
                             this.LBL_CLOCK.FontSize = 24;
                             // Both offsets use the saved margins.
-                            Thickness th = clockMargin;
-                            LBL_CLOCK.Margin = new Thickness(th.Left,th.Top+25,th.Right,th.Bottom);
+                            LBL_CLOCK.Margin = new Thickness(clockMargin.Left, clockMargin.Top + 25, clockMargin.Right, clockMargin.Bottom);
                             
                             this.LBL_DAY.FontSize = 14;
                             this.LBL_DATE.FontSize = 10;
@@ -326,11 +324,10 @@ namespace SolleRen
                             }
                     }
                 }
-                catch (Exception ex)
+                catch
                 {
                     // The exception is swallowed so that one failed tick does not end the thread.
                     // The next pass tries again.
-                    string s = ex.Message.ToString();
                 }
             }
         }
@@ -340,8 +337,7 @@ namespace SolleRen
         /// </summary>
         private void getDateString()
         {
-            string s;
-            s=DateTime.Now.DayOfWeek.ToString();
+            string s = DateTime.Now.DayOfWeek.ToString();
             try
             {
                 int nOffset = 0;
@@ -362,7 +358,7 @@ namespace SolleRen
                             if (showseconds)
                                 nOffset = 3;
                             else
-                                nOffset = 1; ;
+                                nOffset = 1;
                         }
                         break;
                     case 7:
@@ -378,7 +374,7 @@ namespace SolleRen
                             if (showseconds)
                                 nOffset = 4;
                             else
-                                nOffset = 1; ;
+                                nOffset = 1;
                         }
                         break;
                     case 8:
@@ -394,7 +390,7 @@ namespace SolleRen
                             if (showseconds)
                                 nOffset = 3;
                             else
-                                nOffset = 0; ;
+                                nOffset = 0;
                         }
                         break;
                     case 9:
@@ -467,7 +463,7 @@ namespace SolleRen
                             if (showseconds)
                                 nOffset = 3;
                             else
-                                nOffset = 1; ;
+                                nOffset = 1;
                         }
                         break;
                     case 8:
@@ -483,7 +479,7 @@ namespace SolleRen
                             if (showseconds)
                                 nOffset = 2;
                             else
-                                nOffset = 0; ;
+                                nOffset = 0;
                         }
                         break;
                     case 9:
